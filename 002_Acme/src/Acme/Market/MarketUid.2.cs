@@ -1,0 +1,27 @@
+using System;
+using UnityEngine;
+using Acme.Merchant;
+
+namespace Acme.Market
+{
+    [CreateAssetMenu(menuName = "Acme/Market/MarketUid Database", fileName = "MarketUid")]
+    public class MarketUids : MerchantArray<MarketUid> 
+    {
+        public MarketUids() { }
+        /// <summary>
+        /// Returns the first entry whose PlatformUid equals productUid, or the type's default when
+        /// none matches. An entry with a null PlatformUid throws here.
+        /// </summary>
+        public MarketUid ByProduct(string productUid)
+        {
+            return Array.Find(_list, x => x.PlatformUid.Equals(productUid));
+        }
+    }
+
+    /// <summary>
+    /// Holds subscription ids as MarketUid entries in their own asset, kept apart from regular
+    /// products.
+    /// </summary>
+    [CreateAssetMenu(menuName = "Acme/Market/Subscribtions Database", fileName = "Subscribtions")]
+    public class Subscribtions : MerchantArray<MarketUid> { public Subscribtions() { } }
+}
