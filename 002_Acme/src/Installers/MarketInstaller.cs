@@ -21,6 +21,8 @@ namespace Installers
             Container.BindInterfacesAndSelfTo<MerchantInventory>().AsSingle();
             Container.BindInterfacesAndSelfTo<MerchantController>().AsSingle();
 
+            Container.BindInterfacesTo<ValidationProvider>().AsSingle();
+            Container.BindInterfacesAndSelfTo<Extentons.InApps.Providers.UnityIap.UnityInappProvider>().AsSingle();
             Container.BindInterfacesAndSelfTo<UnityIapProvider>().AsSingle();
             Container.BindInterfacesAndSelfTo<MarketController>().AsSingle();
         }

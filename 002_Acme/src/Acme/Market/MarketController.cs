@@ -166,7 +166,7 @@ namespace Acme.Market
 
             D.Log("[Unity] MarketController: Buy: isInit = ", _isStoreInitialized, ", canBuy = ", CanBuy(goods));
             
-            if (!_isStoreInitialized && !CanBuy(goods))
+            if (!_isStoreInitialized || !CanBuy(goods))
             {
                 UnityEngine.Debug.LogError("----MarketController_Buy12----");
 
@@ -206,7 +206,7 @@ namespace Acme.Market
         {
             D.Log("[Unity] MarketController: Subscribe: isInit = ", _isStoreInitialized, ", canBuy = ", CanBuy(subscription));
 
-            if (!_isStoreInitialized && !CanBuy(subscription))
+            if (!_isStoreInitialized || !CanBuy(subscription))
             {
                 onComplete(subscription, Response.InternalError);
                 return;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Acme.Merchant;
-using Acme.SystemExtentions;
 using UnityEngine;
 
 namespace Acme.Market

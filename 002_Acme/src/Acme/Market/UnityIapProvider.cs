@@ -184,9 +184,9 @@ namespace Acme.Market
         {
             var good = _goods.Get(uid.Uid);
             var purchaseEvent = $"{{" +
-                                     $"\"name\":\"{good.Uid}\"," +
+                                     $"\"name\":\"{good?.Uid}\"," +
                                      $"\"item\":\"{uid.PlatformUid}\"," +
-                                     $"\"quantity\":\"{good.Reward[0].Amount}\"," +
+                                     $"\"quantity\":\"{good?.Reward[0].Amount}\"," +
                                      $"\"cost\":\"{args.purchasedProduct.metadata.localizedPrice.ToString(CultureInfo.InvariantCulture)}\"" +
                                      $"}}";
 

@@ -1,0 +1,5 @@
+namespace Advertising {
+
+    public class AddPurchasedItems {
+    }
+}

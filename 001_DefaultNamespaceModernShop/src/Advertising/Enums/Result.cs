@@ -1,0 +1,7 @@
+namespace Advertising.Enums {
+
+    public enum Result {
+        Success,
+        Failed
+    }
+}

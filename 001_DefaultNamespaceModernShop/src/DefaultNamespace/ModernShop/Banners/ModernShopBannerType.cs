@@ -1,0 +1,6 @@
+namespace DefaultNamespace.ModernShop.Banners {
+
+    public enum ModernShopBannerType {
+        PremiumInMenu
+    }
+}

@@ -1,0 +1,9 @@
+namespace DefaultNamespace.ModernShop {
+
+    public enum TypeModernShopRubric {
+        Default,
+        Soon,
+        ShopInCraft,
+        Mail
+    }
+}

@@ -1,0 +1,5 @@
+namespace ModernShop.Cells {
+
+    public class ModernShopMockCellView : ModernShopBaseCellView {
+    }
+}

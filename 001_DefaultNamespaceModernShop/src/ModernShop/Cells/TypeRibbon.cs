@@ -1,0 +1,7 @@
+namespace ModernShop.Cells {
+
+    public enum TypeRibbon {
+        None,
+        Best
+    }
+}

@@ -1,0 +1,5 @@
+namespace Survival.Controllers {
+
+    public class PlayerManager {
+    }
+}

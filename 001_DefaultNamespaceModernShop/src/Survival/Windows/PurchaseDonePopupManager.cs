@@ -1,0 +1,5 @@
+namespace Survival.Windows {
+
+    public class PurchaseDonePopupManager {
+    }
+}

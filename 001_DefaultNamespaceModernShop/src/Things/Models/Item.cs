@@ -1,0 +1,11 @@
+using System;
+using Acme.Merchant;
+
+namespace Things.Models {
+
+    [Serializable]
+    public class Item {
+        public Product Uid;
+        public string Icon;
+    }
+}

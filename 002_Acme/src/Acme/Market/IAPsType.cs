@@ -1,0 +1,12 @@
+namespace Acme.Market
+{
+  public enum IAPsType
+  {
+    Purchase,
+    AdVideo,
+    DublonsFree,
+    Stroll,
+    ResourcesFree,
+    SuperBox
+  }
+}

@@ -1,0 +1,9 @@
+namespace Acme.Market
+{
+  /// <summary>
+  /// Server-side receipt validation; MarketController validates locally through its store.
+  /// </summary>
+  public interface IValidationProvider
+  {
+  }
+}

@@ -1,0 +1,12 @@
+namespace Acme.Market
+{
+  public enum Response
+  {
+    None,
+    Ok,
+    Failed,
+    Deferred,
+    InternalError,
+    ValidationFail
+  }
+}

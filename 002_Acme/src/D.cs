@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Logging shorthand: joins the parts into one message.
+/// </summary>
+public static class D
+{
+    public static void Log(params object[] parts)
+    {
+        Debug.Log(string.Concat(parts));
+    }
+
+    public static void Error(params object[] parts)
+    {
+        Debug.LogError(string.Concat(parts));
+    }
+}
