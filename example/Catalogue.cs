@@ -30,12 +30,12 @@ public class Catalogue
 
     public Catalogue()
     {
-        Products.SetValues(new[] { "Dublon", "Wood", "Stone", "NoAds", "Gold" }.Select(x => new Product(x)).ToList());
+        Products.SetValues(new[] { "Dublon", "Wood", "Stone", "no_ads", "Gold" }.Select(x => new Product(x)).ToList());
         Goods.SetValues(new[]
         {
             new Goods("dublons_pack", 0.99f, true, Reward("Dublon", 100)),
             new Goods("wood_pack", 1.99f, true, Reward("Wood", 10, "Stone", 5)),
-            new Goods("no_ads", 2.99f, false, Reward("NoAds", 1)),
+            new Goods("no_ads", 2.99f, false, Reward("no_ads", 1)),
             new Goods("video_dublons", 0f, true, Reward("Dublon", 20)),
             new Goods("free_dublons", 0f, true, Reward("Dublon", 10))
         });
