@@ -37,7 +37,8 @@ public class Catalogue
             new Goods("wood_pack", 1.99f, true, Reward("Wood", 10, "Stone", 5)),
             new Goods("no_ads", 2.99f, false, Reward("no_ads", 1)),
             new Goods("video_dublons", 0f, true, Reward("Dublon", 20)),
-            new Goods("free_dublons", 0f, true, Reward("Dublon", 10))
+            new Goods("free_dublons", 0f, true, Reward("Dublon", 10)),
+            new Goods("traveler_set", 4.99f, true, Reward("Wood", 30, "Stone", 15))
         });
         Subscriptions.SetValues(new[] { new Subscription("vip", 4.99f) });
         Uids.SetValues(Goods.All.Select(x => Uid(x.Uid, x.Price)).Append(Uid("vip", 4.99f)).ToArray());

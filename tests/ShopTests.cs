@@ -317,9 +317,10 @@ public class ShopTests : Fixture
         Open();
         var done = 0;
         bank.Buy("wood_pack", () => done++);
-        Assert.True(PayManager.MarkPaid("wood_pack"));
+        Assert.False(PayManager.MarkPaid("wood_pack"));
+        Assert.True(PayManager.MarkPaid("traveler_set"));
         Assert.Equal(1, done);
-        Assert.Equal(2, Mail.Length);
+        Assert.Equal(new[] { "Wood 30", "Stone 15" }, Mail);
     }
 
     [Fact]
