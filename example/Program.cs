@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Acme.Gui.Controllers;
 using Acme.Market;
-using com.example.ucpaysdk;
 using DefaultNamespace.ModernShop;
 using Dublons.Signals;
 using ModernShop.Cells;
@@ -23,6 +22,11 @@ market.Initialize();
 var windows = container.Resolve<WindowsController>();
 windows.Window<PurchaseDonePopupManager, Goods>().Listen(goods => Console.WriteLine("  window opened: PurchaseDone, " + goods.Uid));
 windows.Window<PurchasePopupManager, PurchasePopupManager.PurchasePopupValue>().Listen(value => Console.WriteLine("  window opened: PurchasePopup, icon " + value.Icon));
+windows.Window<YesNoPopupManager, YesNoPopupManager.Data>().Listen(value =>
+{
+    Console.WriteLine("  window opened: YesNo, " + value.Uid + "; the player answers yes and watches the video");
+    value.OnYes();
+});
 windows.Window<SuperboxManager, SuperboxManager.SuperboxWindowValue>().Listen(value => Console.WriteLine("  window opened: Superbox, " + value.Type));
 container.Resolve<DublonSignals>().DublonAdd.Listen((amount, reason) => Console.WriteLine($"  signal DublonAdd: {amount} ({reason})"));
 
@@ -43,8 +47,10 @@ view.Lines[1].Cells[0].Click();
 Console.WriteLine("> The player buys the lumber pack in Best");
 view.ClickRubric(0);
 view.Lines[0].Cells[1].Click();
-Console.WriteLine("  pay SDK: the player pays the open order for wood_pack");
-PayManager.MarkPaid("wood_pack");
+Console.WriteLine("  pay SDK: the order for wood_pack stays open and unpaid; letters in the mail: " + view.Rubrics[2].MailCounter);
+
+Console.WriteLine("> The player takes the free resources in Best");
+view.Lines[1].Cells[1].Click();
 
 Console.WriteLine("> The player opens the mail");
 view.ClickRubric(2);
