@@ -191,6 +191,7 @@ public class MarketTests : Fixture
         try
         {
             provider.Listen(uid => bought.Add(uid.Uid), uid => bought.Add("subscribed " + uid.Uid));
+            provider.Subscribe(Catalogue.Uids.Get("vip"));
             provider.Initialize();
             foreach (var (uid, answer) in new[] { ("dublons_pack", Answer.Paid), ("wood_pack", Answer.Unpaid), ("wood_pack", Answer.Forged) })
             {
@@ -206,7 +207,7 @@ public class MarketTests : Fixture
             Application.logMessageReceived -= onLog;
         }
         Assert.Equal(new[] { "dublons_pack", "subscribed vip" }, bought);
-        Assert.Contains(log, x => x.StartsWith("[Unity] AnalyticsManager: Event: af_purchase_USD_0.99 USD"));
+        Assert.Contains(log, x => x.StartsWith("[Unity] AnalyticsManager: Event: af_purchase_USD_0.99 USD") && x.Contains("af_revenue = 0.99,"));
         Assert.Contains(log, x => x.StartsWith("[Unity] AnalyticsManager: Event: af_purchase_USD_4.99 USD"));
     }
 
@@ -220,6 +221,8 @@ public class MarketTests : Fixture
         IapStore.MarkNext(Store + "no_ads", Answer.Paid);
         first.Buy(Catalogue.Uids.Get("no_ads"), () => { });
         PlayerPrefs.DeleteAll();
+        var iosOnly = new MarketUid("ios_set", new[] { new PlatformUid("ios.set", MarketPlatform.IOS) }, 1f);
+        Catalogue.Uids.SetValues(Catalogue.Uids.All.Prepend(iosOnly).ToArray());
 
         _container = Catalogue.StartWithSettings();
         var provider = _container.Resolve<UnityIapProvider>();

@@ -25,19 +25,20 @@ public class MerchantTests : Fixture
 
         _inventory.Give(wood, 5);
         _inventory.Give(wood, 0);
-        Assert.False(_inventory.Take(wood, 6));
-        Assert.True(_inventory.Take(wood, 2));
+        _inventory.Give(wood, 2);
+        Assert.False(_inventory.Take(wood, 8));
+        Assert.True(_inventory.Take(wood, 4));
         Assert.Equal(3, _inventory.Count(wood));
         Assert.Equal(3, _container.Resolve<IDataService>().GetInt("acme.merchant.Wood"));
 
         _inventory.Set(wood, 0);
         Assert.False(_inventory.Has(wood));
         Assert.True(_inventory.Contains(wood));
-        Assert.Equal(new[] { 5, 3, 0 }, changes);
+        Assert.Equal(new[] { 5, 7, 3, 0 }, changes);
 
         _inventory.RemoveTrigger(wood, trigger);
         _inventory.Give(wood, 1);
-        Assert.Equal(3, changes.Count);
+        Assert.Equal(4, changes.Count);
     }
 
     [Fact]

@@ -10,11 +10,11 @@ namespace Acme.Market
         public MarketUids() { }
         /// <summary>
         /// Returns the first entry whose PlatformUid equals productUid, or the type's default when
-        /// none matches. An entry with a null PlatformUid throws here.
+        /// none matches. An entry with a null PlatformUid is skipped.
         /// </summary>
         public MarketUid ByProduct(string productUid)
         {
-            return Array.Find(_list, x => x.PlatformUid.Equals(productUid));
+            return Array.Find(_list, x => x.PlatformUid == productUid);
         }
     }
 

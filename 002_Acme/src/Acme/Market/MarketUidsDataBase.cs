@@ -8,12 +8,11 @@ namespace Acme.Market
     public class MarketUidsDataBase : MerchantArray<MarketUid>
     {
         /// <summary>
-        /// Matches against the id for the current platform; entries with no id for it make Equals
-        /// throw.
+        /// Matches against the id for the current platform; entries with no id for it are skipped.
         /// </summary>
         public MarketUid ByProduct(string productUid)
         {
-            return Array.Find(_list, x => x.PlatformUid.Equals(productUid));
+            return Array.Find(_list, x => x.PlatformUid == productUid);
         }
     }
 }

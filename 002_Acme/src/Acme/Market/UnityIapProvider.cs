@@ -132,7 +132,7 @@ namespace Acme.Market
                 if(awaiter.PlatformUid != uid)
                     continue;
 
-                _onCompleteGoods(awaiter);
+                _onCompleteGoods?.Invoke(awaiter);
                 _awaitGoods.Remove(awaiter);
 
                 SendAnalytics(awaiter, args);
@@ -151,7 +151,7 @@ namespace Acme.Market
                 if(awaiter.PlatformUid != uid)
                     continue;
 
-                _onCompleteSubscribtion(awaiter);
+                _onCompleteSubscribtion?.Invoke(awaiter);
                 _awaitSubscribtions.Remove(awaiter);
 
                 SendAnalytics(awaiter, args);
@@ -165,7 +165,7 @@ namespace Acme.Market
 
             if (uid_again != null)
             {
-                _onCompleteGoods(uid_again);
+                _onCompleteGoods?.Invoke(uid_again);
                 SendAnalytics(uid_again, args);
 
                 _onReturn?.Invoke();
@@ -193,7 +193,7 @@ namespace Acme.Market
              var additionalParameters = new Dictionary<string, object>
              {
                  {  "af_currency", CurencyCode(uid) },
-                 {  "af_revenue", Price(uid) },
+                 {  "af_revenue", PriceDecimal(uid) },
                  {  "af_quantity", "1" }
              };
 
@@ -259,6 +259,9 @@ namespace Acme.Market
 
         public void Subscribe(MarketUid uid)
         {
+            if (!IsInitialized)
+                return;
+
             _awaitSubscribtions.Add(uid);
             Product product = _storeController.products.WithID(uid.PlatformUid);
             _storeController.InitiatePurchase(product);

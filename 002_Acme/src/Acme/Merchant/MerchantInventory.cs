@@ -53,7 +53,7 @@ namespace Acme.Merchant
             _dataService.SetInt(Uid(product), quantity + amount);
             // Saved on every change so a crash does not lose granted items.
             _dataService.Save();
-            Announce(product, quantity);
+            Announce(product, quantity + amount);
         }
 
         public bool Take(Product product, int quantity)
@@ -63,7 +63,7 @@ namespace Acme.Merchant
             var amount = _dataService.GetInt(Uid(product));
             _dataService.SetInt(Uid(product), amount - quantity);
             _dataService.Save();
-            // Triggers get the new total here, while Give announces the added amount.
+            // Triggers get the new total, as from Give and Set.
             Announce(product, amount - quantity);
             return true;
         }
