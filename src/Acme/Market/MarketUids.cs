@@ -17,11 +17,4 @@ namespace Acme.Market
             return Array.Find(_list, x => x.PlatformUid == productUid);
         }
     }
-
-    /// <summary>
-    /// Holds subscription ids as MarketUid entries in their own asset, kept apart from regular
-    /// products.
-    /// </summary>
-    [CreateAssetMenu(menuName = "Acme/Market/Subscribtions Database", fileName = "Subscribtions")]
-    public class Subscribtions : MerchantArray<MarketUid> { public Subscribtions() { } }
 }
