@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Acme.Market;
 using Acme.Merchant;
-using Extentons.InApps.Providers.UnityIap;
+using Extensions.InApps.Providers.UnityIap;
 using Stubs;
 using UnityEngine;
 using UnityEngine.Purchasing;

@@ -22,7 +22,7 @@ namespace Installers
             Container.BindInterfacesAndSelfTo<MerchantController>().AsSingle();
 
             Container.BindInterfacesTo<ValidationProvider>().AsSingle();
-            Container.BindInterfacesAndSelfTo<Extentons.InApps.Providers.UnityIap.UnityInappProvider>().AsSingle();
+            Container.BindInterfacesAndSelfTo<Extensions.InApps.Providers.UnityIap.UnityInappProvider>().AsSingle();
             Container.BindInterfacesAndSelfTo<UnityIapProvider>().AsSingle();
             Container.BindInterfacesAndSelfTo<MarketController>().AsSingle();
         }

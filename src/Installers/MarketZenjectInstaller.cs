@@ -43,7 +43,7 @@ namespace Installers
             // Bound only by interfaces, so it can't be injected as its concrete type.
             Container.BindInterfacesTo<ValidationProvider>().AsSingle().NonLazy();
 
-            Container.BindInterfacesAndSelfTo<Extentons.InApps.Providers.UnityIap.UnityInappProvider>().AsSingle().NonLazy();
+            Container.BindInterfacesAndSelfTo<Extensions.InApps.Providers.UnityIap.UnityInappProvider>().AsSingle().NonLazy();
             
             Container.BindInterfacesAndSelfTo<MarketController>().AsSingle().NonLazy();
         }

@@ -1,4 +1,4 @@
-namespace Extentons.NativeBridge
+namespace Extensions.NativeBridge
 {
     /// <summary>
     /// Calls a named native method, optionally with arguments, or reads a typed result by name.

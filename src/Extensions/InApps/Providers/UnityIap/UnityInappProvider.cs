@@ -6,7 +6,7 @@ using Tools;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
-namespace Extentons.InApps.Providers.UnityIap
+namespace Extensions.InApps.Providers.UnityIap
 {
     /// <summary>
     /// Bridges Unity IAP to the store layer: registers priced goods and subscriptions, routes
