@@ -33,7 +33,7 @@ namespace Extensions.InApps.Providers.UnityIap
 
         private readonly GoodsDataBase _goodsDataBase;
         private readonly SubscriptionsDataBase _subscriptionsDataBase;
-        private readonly MarketUidsDataBase _marketUidDataBaseDataBase;
+        private readonly MarketUidsDataBase _marketUidsDataBase;
 
         private Action<bool> _onInitialize;
         private Action<MarketUid, Product> _onBought;
@@ -41,11 +41,11 @@ namespace Extensions.InApps.Providers.UnityIap
         private Action<MarketUid> _onDeferred;
 
         public UnityInappProvider(GoodsDataBase goodsDataBase, SubscriptionsDataBase subscriptionsDataBase,
-            MarketUidsDataBase marketUidDataBaseDataBase)
+            MarketUidsDataBase marketUidsDataBase)
         {
             _goodsDataBase = goodsDataBase;
             _subscriptionsDataBase = subscriptionsDataBase;
-            _marketUidDataBaseDataBase = marketUidDataBaseDataBase;
+            _marketUidsDataBase = marketUidsDataBase;
         }
 
         public void Initialize(Action<bool> onInitialize, Action<MarketUid, Product> onBought,
@@ -82,13 +82,13 @@ namespace Extensions.InApps.Providers.UnityIap
             {
                 // Get must find a MarketUid for every goods uid, otherwise this throws before
                 // UnityPurchasing.Initialize is reached.
-                builder.AddProduct(_marketUidDataBaseDataBase.Get(goods.Uid).PlatformUid,
+                builder.AddProduct(_marketUidsDataBase.Get(goods.Uid).PlatformUid,
                     goods.Consumable ? ProductType.Consumable : ProductType.NonConsumable);
             }
 
             foreach (var subscription in _subscriptionsDataBase.All)
             {
-                builder.AddProduct(_marketUidDataBaseDataBase.Get(subscription.Uid).PlatformUid,
+                builder.AddProduct(_marketUidsDataBase.Get(subscription.Uid).PlatformUid,
                     ProductType.Subscription);
             }
 
@@ -174,7 +174,7 @@ namespace Extensions.InApps.Providers.UnityIap
         public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs purchaseEventArgs)
         {
             // Reverse lookup by the current platform id; null if the id has no MarketUid entry.
-            var marketUId = _marketUidDataBaseDataBase.ByProduct(purchaseEventArgs.purchasedProduct.definition.id);
+            var marketUId = _marketUidsDataBase.ByProduct(purchaseEventArgs.purchasedProduct.definition.id);
             D.Log("[Unity] UnityInappProvider: ProcessPurchase. ",
                 "Start ", marketUId.Uid,
                 " productId = ", purchaseEventArgs.purchasedProduct.definition.id,
@@ -221,7 +221,7 @@ namespace Extensions.InApps.Providers.UnityIap
         public void OnPurchaseFailed(Product product, PurchaseFailureReason purchaseFailureReason)
         {
             D.Log("[Unity] UnityInappProvider: PurchaseFail reason = ", purchaseFailureReason);
-            var marketUId = _marketUidDataBaseDataBase.ByProduct(product.definition.id);
+            var marketUId = _marketUidsDataBase.ByProduct(product.definition.id);
             _onBoughtFail(marketUId);
         }
 
@@ -229,7 +229,7 @@ namespace Extensions.InApps.Providers.UnityIap
         void OnDeferred(Product product)
         {
             D.Log("[Unity] UnityInappProvider: Deffered product = ", product.definition.id);
-            var marketUId = _marketUidDataBaseDataBase.ByProduct(product.definition.id);
+            var marketUId = _marketUidsDataBase.ByProduct(product.definition.id);
             _onDeferred(marketUId);
         }
 
